@@ -1,4 +1,4 @@
-using HutongGames.PlayMaker.FsmVariables;
+using static HutongGames.PlayMaker.FsmVariables;
 using MSCLoader;
 using UnityEngine;
 

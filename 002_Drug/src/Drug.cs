@@ -13,6 +13,7 @@ namespace Drug
         public override string Author => "Alex Doe";
         public override string Version => "1.0";
         public override bool UseAssetsFolder => true;
+        GameObject Doroga1;
         /// <summary>
         /// Runs once when the game loads; the object is placed in world coordinates because it has
         /// no parent, so local position equals world position.

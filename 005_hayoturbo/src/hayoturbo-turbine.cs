@@ -11,6 +11,7 @@ namespace hayoturbo//namespace of mod
         public override string Author => "example modder";
         public override string Version => "1.05";
         public override bool UseAssetsFolder => true;//mod uses unity asset bundle
+        GameObject hayo, oldchassis, hatch, oldbody;
 
         // Called once when loading is finished.
         public override void OnLoad()

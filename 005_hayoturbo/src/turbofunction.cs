@@ -4,6 +4,9 @@ namespace hayoturbo
 {
     public partial class turbofunction : MonoBehaviour
     {
+        GameObject hayo, sound;
+        AudioSource whistle;
+        Drivetrain drivetrain;
 
         private void Start()
         {

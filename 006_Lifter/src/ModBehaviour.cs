@@ -57,7 +57,7 @@ namespace Lifter
 
 		private void OnDestroy()
 		{
-			m_bundle.Unload(true);
+			m_bundle?.Unload(true);
 		}
 	}
 }
