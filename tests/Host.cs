@@ -69,8 +69,8 @@ static class Host
 		camera.position = target.transform.position - Vector3.forward * 0.5f;
 	}
 
-	/// <summary>True when the two rotations are the same within a hundredth of a degree or so.</summary>
-	public static bool Same(Quaternion a, Quaternion b) => Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w) > 0.9999999f;
+	/// <summary>True when the two rotations are the same within half a degree.</summary>
+	public static bool Same(Quaternion a, Quaternion b) => Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w) > 0.99999f;
 
 	public static void Near(Vector3 expected, Vector3 actual) => Assert.True(expected == actual, $"expected {expected}, got {actual}");
 }

@@ -89,6 +89,7 @@ namespace UnityEngine
 		internal override Object Copy()
 		{
 			Renderer copy = (Renderer)base.Copy();
+			copy.slots = slots.ToArray();
 			copy.own = new HashSet<Material>();
 			return copy;
 		}
