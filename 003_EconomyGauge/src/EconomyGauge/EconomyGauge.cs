@@ -68,6 +68,14 @@ namespace EconomyGauge
             EcoGauge.transform.localRotation = Quaternion.Euler(145.0f, 170.0f, -90.0f);
             EcoGauge.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 
+            // A loose copy for AttachBehavior to mount on the dashboard.
+            GameObject looseGauge = GameObject.Instantiate(MyAsset.LoadAsset<GameObject>("EconomyGauge.prefab"));
+            looseGauge.name = "EcoGauge(Clone)";
+            looseGauge.tag = "PART";
+            looseGauge.AddComponent<Rigidbody>();
+            looseGauge.AddComponent<MeshCollider>();
+            looseGauge.AddComponent<AttachBehavior>();
+
 
             // This path depends on the rename at 167 and the parenting at 169, so it must stay
             // after both.
