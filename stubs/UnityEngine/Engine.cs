@@ -73,12 +73,14 @@ namespace UnityEngine
 		}
 
 		/// <summary>Sends OnEnable or OnDisable to the enabled behaviours under an object whose active state changed.</summary>
-		internal static void ActivationChanged(GameObject root, bool active)
+		internal static void ActivationChanged(GameObject go, bool active)
 		{
-			foreach (GameObject go in root.Hierarchy().Where(g => g.activeSelf).ToList())
-				foreach (Behaviour b in go.components.OfType<Behaviour>().ToList())
-					if (active) Wake(b);
-					else if (b.enabled && !b.destroyed) Call(b, "OnDisable", null);
+			foreach (Behaviour b in go.components.OfType<Behaviour>().ToList())
+				if (active) Wake(b);
+				else if (b.enabled && !b.destroyed) Call(b, "OnDisable", null);
+			foreach (Transform child in go.transform.children.ToList())
+				if (child.gameObject.activeSelf)
+					ActivationChanged(child.gameObject, active);
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
