@@ -29,6 +29,15 @@ public class PaintableHayosikoTests
 		Paint.SetState("Regular paint");
 	}
 
+	/// <summary>The player takes the spray can a frame into the game; the paintable copies.</summary>
+	static PaintSystem[] Spraying()
+	{
+		Host.Start<PaintableHayosiko.PaintableHayosiko>();
+		Host.Frames(1);
+		SprayCan.SetActive(true);
+		return SprayCan.GetComponent<ActivateHayosikoPaint>().paints.ToArray();
+	}
+
 	[Fact]
 	public void MakesAPaintableCopyOfEachPartHiddenAfterTheFirstFrame()
 	{
@@ -53,10 +62,7 @@ public class PaintableHayosikoTests
 	[Fact]
 	public void TheSprayCanShowsTheCopiesAndPaintsTheSprayedPart()
 	{
-		Host.Start<PaintableHayosiko.PaintableHayosiko>();
-		Host.Frames(1);
-		SprayCan.SetActive(true);
-		PaintSystem[] paints = SprayCan.GetComponent<ActivateHayosikoPaint>().paints.ToArray();
+		PaintSystem[] paints = Spraying();
 		Assert.All(paints, p => Assert.True(p.gameObject.activeSelf));
 		Assert.Single(Paint.FsmStates.First(s => s.Name == "Regular paint").Actions, a => a.GetType().Name == "CustomPaint");
 		Assert.Equal("CustomPaint", Paint.FsmStates.First(s => s.Name == "Regular paint").Actions[0].GetType().Name);
@@ -76,9 +82,7 @@ public class PaintableHayosikoTests
 	[Fact]
 	public void SprayingNothingOrAnUnpaintableObjectChangesNothing()
 	{
-		Host.Start<PaintableHayosiko.PaintableHayosiko>();
-		Host.Frames(1);
-		SprayCan.SetActive(true);
+		Spraying();
 		Material body = Materials("body")[0];
 
 		Spray(null, 3, Color.red);
@@ -91,10 +95,7 @@ public class PaintableHayosikoTests
 	[Fact]
 	public void SavedPaintComesBackOnTheNextLoadAndANewGameResetsIt()
 	{
-		PaintableHayosiko.PaintableHayosiko mod = Host.Start<PaintableHayosiko.PaintableHayosiko>();
-		Host.Frames(1);
-		SprayCan.SetActive(true);
-		Spray(SprayCan.GetComponent<ActivateHayosikoPaint>().paints[7].gameObject, 2, Color.yellow);
+		Spray(Spraying()[7].gameObject, 2, Color.yellow);
 		ModHost.Save();
 
 		Host.Reload();

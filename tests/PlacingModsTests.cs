@@ -14,7 +14,7 @@ public class PlacingModsTests
 
 		GameObject road = Host.Find("Drug");
 		Mesh mesh = road.GetComponent<MeshFilter>().sharedMesh;
-		Assert.Equal(5, mesh.vertexCount);
+		Assert.Equal(5, mesh.vertices.Length);
 		Assert.Equal(9, mesh.triangles.Length);
 		Assert.Same(mesh, road.GetComponent<MeshCollider>().sharedMesh);
 		Host.Near(Vector3.zero, road.transform.position);
@@ -56,7 +56,7 @@ public class PlacingModsTests
 		Host.Near(new Vector3(0f, 1.2f, 0f), vent.transform.localPosition);
 		Host.Near(Vector3.one, vent.transform.localScale);
 		Assert.True(Host.Same(Quaternion.Euler(90f, 0f, 0f), vent.transform.localRotation));
-		Assert.Equal(3, vent.GetComponent<MeshFilter>().sharedMesh.vertexCount);
+		Assert.Equal(3, vent.GetComponent<MeshFilter>().sharedMesh.vertices.Length);
 		Assert.Equal("texture", vent.GetComponent<MeshRenderer>().sharedMaterials[0].mainTexture.name);
 
 		GameObject rod = Host.Find("SATSUMA(557kg, 248)/Wipers/WiperLeftPivot/wipers_tap/wipers_rod");

@@ -9,8 +9,6 @@ namespace UnityEngine
 	{
 		public Vector3[] vertices = new Vector3[0];
 		public int[] triangles = new int[0];
-
-		public int vertexCount => vertices.Length;
 	}
 
 	public class MeshFilter : Component
@@ -50,12 +48,6 @@ namespace UnityEngine
 		{
 			get => slots.ToArray();
 			set => slots = value.ToArray();
-		}
-
-		public Material sharedMaterial
-		{
-			get => slots.FirstOrDefault();
-			set => material = value;
 		}
 
 		/// <summary>Reading gives this renderer its own copy of the first material.</summary>
