@@ -38,7 +38,7 @@ namespace MSCLoader
 			}
 			catch (Exception e)
 			{
-				ModConsole.Error($"Mod {mod.ID} throw an error in {what}: {e}");
+				ModConsole.Error($"Mod {mod.ID} threw an error in {what}: {e}");
 			}
 		}
 

@@ -68,7 +68,7 @@ namespace UnityEngine
 
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
-		public Transform transform { get; private set; }
+		public Transform transform { get; }
 		public GameObject gameObject => this;
 
 		public GameObject(string name) : this(name, true) { }
