@@ -48,14 +48,7 @@ public static class GameWorld
 	static GameObject Make(string path, params Type[] components)
 	{
 		string[] names = path.Split('/');
-		GameObject go = GameObject.Roots().FirstOrDefault(r => r.name == names[0]) ?? new GameObject(names[0]);
-		for (int i = 1; i < names.Length; i++)
-		{
-			Transform child = go.transform.Find(names[i]);
-			if (child == null)
-				new GameObject(names[i]).transform.SetParent(go.transform);
-			go = go.transform.Find(names[i]).gameObject;
-		}
+		GameObject go = (GameObject.Roots().FirstOrDefault(r => r.name == names[0]) ?? new GameObject(names[0])).Descendant(names.Skip(1));
 		foreach (Type type in components)
 			AssetBundle.AddComponent(go, type);
 		return go;

@@ -37,13 +37,7 @@ namespace UnityEngine
 			GameObject go = assets.OfType<GameObject>().FirstOrDefault(a => a.name == names[0]);
 			if (go == null)
 				assets.Add(go = new GameObject(names[0], false));
-			foreach (string name in names.Skip(1))
-			{
-				Transform child = go.transform.Find(name);
-				if (child == null)
-					new GameObject(name, false).transform.SetParentLocal(go.transform);
-				go = go.transform.Find(name).gameObject;
-			}
+			go = go.Descendant(names.Skip(1));
 			foreach (string field in fields)
 			{
 				string[] words = field.Split(' ', StringSplitOptions.RemoveEmptyEntries);

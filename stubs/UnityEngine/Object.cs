@@ -118,6 +118,20 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() => Hierarchy().Where(g => g == this || g.activeInHierarchy)
 			.SelectMany(g => g.components.Where(c => !c.destroyed).OfType<T>()).ToArray();
 
+		/// <summary>The descendant at the path of names, made where missing.</summary>
+		internal GameObject Descendant(IEnumerable<string> names)
+		{
+			GameObject go = this;
+			foreach (string name in names)
+			{
+				Transform child = go.transform.Find(name);
+				if (child == null)
+					(child = new GameObject(name, inScene).transform).SetParentLocal(go.transform);
+				go = child.gameObject;
+			}
+			return go;
+		}
+
 		/// <summary>This object and all its descendants, depth first.</summary>
 		internal IEnumerable<GameObject> Hierarchy() => new[] { this }.Concat(transform.children.SelectMany(t => t.gameObject.Hierarchy()));
 
