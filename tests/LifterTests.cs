@@ -201,7 +201,7 @@ public class LifterTests
 	[Fact]
 	public void ASaveAfterThePurchaseComesBackOnTheNextLoad()
 	{
-		Lifter.Lifter mod = Bought();
+		Bought();
 		Click("liftergeneral/PulsaLuz");
 		Part("liftergeneral/Plataforma").position += new Vector3(0f, 0.5f, 0f);
 		Part("liftergeneral/Trash(Clone)").position = new Vector3(1f, 2f, 3f);
@@ -221,7 +221,7 @@ public class LifterTests
 		Host.Near(new Vector3(1f, 2f, 3f), Part("liftergeneral/Trash(Clone)").position);
 		Assert.True(Host.Same(Part("liftergeneral/Trash(Clone)/basuraobj/tapaabierta").rotation, Part("liftergeneral/Trash(Clone)/basuraobj/pivote(Clone)").rotation));
 
-		ModHost.Setting(mod, "borrar").DoAction();
+		ModHost.Setting(ModHost.mods[0], "borrar").DoAction();
 		Assert.False(File.Exists(SavePath));
 		Host.Reload();
 		Host.Frames(3);

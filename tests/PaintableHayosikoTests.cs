@@ -103,6 +103,13 @@ public class PaintableHayosikoTests
 		Assert.Equal(Color.yellow, Materials("wheelFR/tire/rim")[0].color);
 		Assert.Equal("rim", Materials("wheelFL/tire/rim")[0].name);
 
+		Host.Frames(1);
+		SprayCan.SetActive(true);
+		Spray(SprayCan.GetComponent<ActivateHayosikoPaint>().paints[7].gameObject, 2, Color.white);
+		ModHost.Save();
+		Host.Reload();
+		Assert.Equal(Color.white, Materials("wheelFR/tire/rim")[0].color);
+
 		ModHost.MainMenu();
 		ModHost.LoadGame(true);
 		Assert.Equal("rim", Materials("wheelFR/tire/rim")[0].name);

@@ -68,13 +68,32 @@ namespace MSCLoader
 			Application.loadedLevelName = level;
 		}
 
-		/// <summary>The main menu: OnMenuLoad for the mods that load in the menu.</summary>
+		/// <summary>The main menu: after a game the mods are made anew; then OnMenuLoad for the mods that load in the menu.</summary>
 		public static void MainMenu()
 		{
+			bool fromGame = Application.loadedLevelName == "GAME";
 			LoadLevel("MainMenu");
+			if (fromGame)
+				Renew();
 			ModLoader.IsModsDoneLoading = false;
 			running.UnionWith(mods.Where(m => m.LoadInMenu));
 			CallAll(m => m.OnMenuLoad(), "OnMenuLoad", mods.Where(m => m.LoadInMenu));
+		}
+
+		/// <summary>A new object of each mod's type in its place; its settings registered again, keeping the values the player gave.</summary>
+		static void Renew()
+		{
+			List<Mod> old = mods.ToList();
+			mods.Clear();
+			running.Clear();
+			LoadMods(old.Select(m => (Mod)Activator.CreateInstance(m.GetType())).ToArray());
+			for (int i = 0; i < old.Count; i++)
+			{
+				if (!Settings.modSettings.Remove(old[i], out List<Settings> given) || !Settings.modSettings.TryGetValue(mods[i], out List<Settings> now))
+					continue;
+				foreach (Settings setting in now)
+					setting.Value = given.FirstOrDefault(s => s.ID == setting.ID)?.Value ?? setting.Value;
+			}
 		}
 
 		/// <summary>The game: the world is built, then OnNewGame on a new game, and OnLoad for each mod.</summary>
