@@ -37,6 +37,7 @@ public class EconomyGaugeTests
 	public void TheLooseGaugeMountsInThePanelTriggerAndUnmountsOnARightClick()
 	{
 		var (gauge, panel) = LooseGauge();
+		Assert.True(gauge.GetComponent<MeshCollider>().convex);
 		gauge.SendMessage("OnTriggerEnter", panel);
 		Input.Click(0);
 		Host.Frames(1);

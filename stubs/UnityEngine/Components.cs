@@ -100,6 +100,7 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh;
+		public bool convex;
 	}
 
 	public class Rigidbody : Component

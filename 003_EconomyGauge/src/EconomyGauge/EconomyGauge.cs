@@ -73,7 +73,7 @@ namespace EconomyGauge
             looseGauge.name = "EcoGauge(Clone)";
             looseGauge.tag = "PART";
             looseGauge.AddComponent<Rigidbody>();
-            looseGauge.AddComponent<MeshCollider>();
+            looseGauge.AddComponent<MeshCollider>().convex = true;
             looseGauge.AddComponent<AttachBehavior>();
 
 
