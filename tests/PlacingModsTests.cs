@@ -114,7 +114,7 @@ public class PlacingModsTests
 		Transform pivot = Host.Find(Van + "LOD/Dashboard/Steering/VanSteeringPivot").transform;
 		Assert.True(pivot.GetChild(0).gameObject.activeSelf);
 		Assert.Null(pivot.Find("steering.prefab(Clone)"));
-		Assert.Null(Host.Find("steering.prefab(Clone)").transform.parent);
+		Assert.Null(Host.Find("steering.prefab(Clone)"));
 		Assert.Equal("paintjob", Paint("body").name);
 	}
 }

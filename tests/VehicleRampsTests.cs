@@ -18,11 +18,11 @@ public class VehicleRampsTests
 
 		VehicleRampsSaveData saved = VehicleRampsSaveData.Deserialize<VehicleRampsSaveData>(SavePath);
 		Assert.Equal(Defaults, saved.Position);
-		Assert.All(saved.Rotation, r => Assert.True(Host.Same(Quaternion.identity, r)));
+		Assert.All(saved.Rotation, r => Assert.True(Host.Same(Quaternion.Euler(0f, 245f, 0f), r)));
 		Assert.Contains("<x>1562.474</x>", File.ReadAllText(SavePath));
-		GameObject template = Host.Find("vehicle ramp");
-		Assert.Equal(("PART", 19, true), (template.tag, template.layer, template.GetComponent<Rigidbody>().isKinematic));
+		Assert.Null(Host.Find("vehicle ramp"));
 		Assert.Equal(Defaults, Ramps().Select(r => r.transform.position));
+		Assert.All(Ramps(), r => Assert.Equal(("PART", 19, true), (r.tag, r.layer, r.GetComponent<Rigidbody>().isKinematic)));
 	}
 
 	[Theory]

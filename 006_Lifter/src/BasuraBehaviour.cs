@@ -27,10 +27,11 @@ namespace Lifter
 
 		private void OnTriggerExit(Collider other)
 		{
-			if ((bool)other.GetComponent<Rigidbody>() && (bool)patirar)
+			if ((bool)other.GetComponent<Rigidbody>() && other.gameObject == patirar)
 			{
 				enstay = false;
 				patirar = null;
+				tiempo = 0f;
 			}
 		}
 

@@ -46,9 +46,7 @@ namespace MosquitoKill
 				}
 				else
 				{
-					// Fly flags are cleared only when the mosquito was muted, so flies muted
-					// without the mosquito stay marked after leaving the game.
-					if(Mosquito == true)
+					if(Mosquito == true || System.Array.IndexOf(flies, true) >= 0)
 					{
 						Mosquito = false;
 						for (int i = 0; i < 6; i++) 

@@ -35,7 +35,7 @@ namespace PaintableHayosiko
                 // An empty prefix and namespace stop the serializer from writing xmlns attributes.
                 ns.Add("", "");
 
-                StreamWriter stream = new StreamWriter(path);
+                using StreamWriter stream = new StreamWriter(path);
                 XmlWriterSettings settings = new XmlWriterSettings
                 {
                     Indent = true,

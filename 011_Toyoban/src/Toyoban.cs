@@ -51,8 +51,8 @@ namespace Toyoban
 
 
         /// <summary>
-        /// All prefabs are instantiated before any setting is checked, so an option that is
-        /// switched off still leaves its copy sitting unparented at the origin.
+        /// All prefabs are instantiated before any setting is checked; the copy of an option that
+        /// is switched off is destroyed at the end.
         /// </summary>
         public override void OnLoad()
         {
@@ -185,6 +185,10 @@ namespace Toyoban
                 // job option is off it still gets that texture.
                 obj_front_lip.transform.GetChild(0).GetComponent<MeshRenderer>().material.mainTexture = paintjob;
             }
+
+            foreach (GameObject copy in new[] { obj_front_lip, obj_wheel_FL, obj_wheel_RL, obj_wheel_FR, obj_wheel_RR, obj_racing_interior, obj_steering })
+                if (copy.transform.parent == null)
+                    GameObject.Destroy(copy);
         }
     }
 }

@@ -59,8 +59,7 @@ namespace VehicleRamps
 			for (int i = 0; i < position.Count; i++)
 			{
 				data.Position.Add(position[i]);
-				// New games store a zero rotation, not the 245 degree turn Spawn uses.
-				data.Rotation.Add(Quaternion.Euler(0f, 0f, 0f));
+				data.Rotation.Add(Quaternion.Euler(0f, 245f, 0f));
 			}
 			VehicleRampsSaveData.Serialize(data, VehicleRampsSaveData.SavePath);
 		}
@@ -100,6 +99,8 @@ namespace VehicleRamps
 			// placed.
 			if (data.Position.Count <= 0)
 				Spawn();
+			else
+				GameObject.Destroy(ramp);
 		}
 
 		public override void OnSave()
