@@ -6,10 +6,10 @@ using UnityEngine;
 /// </summary>
 public class AttachBehavior : MonoBehaviour
 {
-    GameObject FLflare;
-    GameObject Lfender;
+    GameObject gauge;
+    GameObject dashboard;
 
-    Rigidbody FLflare_rigid;
+    Rigidbody gauge_rigid;
 
     public bool ready_to_mount;
     public bool ready_to_dismount;
@@ -19,10 +19,10 @@ public class AttachBehavior : MonoBehaviour
     {
         // Both lookups run once in Start, so the gauge and dashboard objects must already exist
         // with these exact names.
-        FLflare = GameObject.Find("EcoGauge(Clone)");
-        FLflare_rigid = FLflare.GetComponent<Rigidbody>();
+        gauge = GameObject.Find("EcoGauge(Clone)");
+        gauge_rigid = gauge.GetComponent<Rigidbody>();
 
-        Lfender = GameObject.Find("dashboard(Clone)");
+        dashboard = GameObject.Find("dashboard(Clone)");
 
     }
     private void Update()
@@ -67,14 +67,14 @@ public class AttachBehavior : MonoBehaviour
     }
     void OnAssemble()
     {
-        FLflare.transform.SetParent(Lfender.transform);
+        gauge.transform.SetParent(dashboard.transform);
         // As a trigger, the mounted gauge stops colliding with the dashboard it is parented to.
-        FLflare.GetComponent<Collider>().isTrigger = true;
-        FLflare.transform.localPosition = new Vector3(0.44f,-0.019f, 0.01f);
-        FLflare.transform.localRotation = Quaternion.Euler(0, 0, 20);
-        FLflare.tag = "Untagged";
+        gauge.GetComponent<Collider>().isTrigger = true;
+        gauge.transform.localPosition = new Vector3(0.44f,-0.019f, 0.01f);
+        gauge.transform.localRotation = Quaternion.Euler(0, 0, 20);
+        gauge.tag = "Untagged";
         // Kinematic keeps physics from pulling the gauge away from its parent pose.
-        FLflare_rigid.isKinematic = true;
+        gauge_rigid.isKinematic = true;
         OnCar = true;
         ready_to_dismount = true;
         ready_to_mount = false;
@@ -82,11 +82,11 @@ public class AttachBehavior : MonoBehaviour
     }
     void OnDissamble()
     {
-        FLflare.transform.SetParent(null);
+        gauge.transform.SetParent(null);
         // The "PART" tag is set only while loose and cleared on mount.
-        FLflare.tag = "PART";
-        FLflare.GetComponent<Collider>().isTrigger = false;
-        FLflare_rigid.isKinematic = false;
+        gauge.tag = "PART";
+        gauge.GetComponent<Collider>().isTrigger = false;
+        gauge_rigid.isKinematic = false;
         ready_to_mount = true;
         ready_to_dismount = false;
         OnCar = false;

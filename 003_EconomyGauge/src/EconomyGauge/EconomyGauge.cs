@@ -20,7 +20,7 @@ namespace EconomyGauge
         public FsmFloat FuelConsumption;
 
         /// <summary>
-        /// Unused by the shown code. The needle uses its own fixed range.
+        /// Unused. The needle uses its own fixed range.
         /// </summary>
         public float xMin = -1f;
         public float xMax = 1f;
@@ -77,7 +77,7 @@ namespace EconomyGauge
             looseGauge.AddComponent<AttachBehavior>();
 
 
-            // This path depends on the rename at 167 and the parenting at 169, so it must stay
+            // This path depends on the rename and the parenting above, so it must stay
             // after both.
             GaugeNeedle = GameObject.Find("SATSUMA(557kg, 248)/Dashboard/Steering/steering_column2/Eco Gauge(itemx)/needle_minute/needle_minute_0");
             // Reads the engine FSM's live "FuelUsage" float, so the needle follows current use
