@@ -19,7 +19,7 @@ namespace hayoturbo//namespace of mod
             AssetBundle assetBundle1 = LoadAssets.LoadBundle(this, "turbosiko.unity3d");//loads asset bundle
             GameObject bodChassis = assetBundle1.LoadAsset("turbochassis.obj") as GameObject;//load downchassis
             GameObject bodMesh = assetBundle1.LoadAsset("turbobody.obj") as GameObject;//load body mesh
-            GameObject doorrr = assetBundle1.LoadAsset("turbodoor.obj") as GameObject;//load hatch
+            GameObject bodDoor = assetBundle1.LoadAsset("turbodoor.obj") as GameObject;//load hatch
 
             // The prefab is instantiated while the bundle is still loaded, because Unload below
             // happens afterwards.
@@ -27,9 +27,9 @@ namespace hayoturbo//namespace of mod
             // turbofunction.Start finds the whistle by this exact name under the van, so both
             // names must stay in step.
             whistle.name = "turbowhistle1";//set name for whistle 
-            bodChassis = UnityEngine.Object.Instantiate(bodChassis) as GameObject;//instantiates body chassis
-            bodMesh = UnityEngine.Object.Instantiate(bodMesh) as GameObject;//instantiates body mesh
-            doorrr = UnityEngine.Object.Instantiate(doorrr) as GameObject;//instantiates hatch
+            bodChassis = UnityEngine.Object.Instantiate(bodChassis);//instantiates body chassis
+            bodMesh = UnityEngine.Object.Instantiate(bodMesh);//instantiates body mesh
+            bodDoor = UnityEngine.Object.Instantiate(bodDoor);//instantiates hatch
             // Passing false keeps the instantiated copies and their meshes alive while the bundle
             // itself is freed.
             assetBundle1.Unload(false);//unloads asset bundle
@@ -50,8 +50,8 @@ namespace hayoturbo//namespace of mod
             bodMesh.gameObject.SetActive(false);
             oldbody.transform.localEulerAngles = new Vector3(0, 270, 0);
             //swapping hatch
-            hatch.GetComponent<MeshFilter>().sharedMesh = doorrr.GetComponentInChildren<MeshFilter>().sharedMesh;
-            doorrr.gameObject.SetActive(false);
+            hatch.GetComponent<MeshFilter>().sharedMesh = bodDoor.GetComponentInChildren<MeshFilter>().sharedMesh;
+            bodDoor.gameObject.SetActive(false);
             hatch.transform.localEulerAngles = new Vector3(90, 0, 0);
             // The component is added before the whistle is parented; this works only because its
             // Start runs later, not immediately.

@@ -14,7 +14,7 @@ namespace hayoturbo
             // Start runs after OnLoad finishes, so the path resolves by then.
             hayo = GameObject.Find("HAYOSIKO(1500kg, 250)");//the van
             sound = GameObject.Find("HAYOSIKO(1500kg, 250)/turbowhistle1");//whistle sound
-            whistle = sound.GetComponent<AudioSource>();//wSHISTLE SOUND COMPONEnT
+            whistle = sound.GetComponent<AudioSource>();//whistle sound component
 
         }
         private void LateUpdate()
