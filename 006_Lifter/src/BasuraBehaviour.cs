@@ -18,7 +18,7 @@ namespace Lifter
 		{
 			// Only one object is tracked at a time. Other bodies are ignored until it leaves or is
 			// disposed of.
-			if ((bool)other.GetComponent<Rigidbody>() && !patirar)
+			if (other.GetComponent<Rigidbody>() && !patirar)
 			{
 				enstay = true;
 				patirar = other.gameObject;
@@ -27,7 +27,7 @@ namespace Lifter
 
 		private void OnTriggerExit(Collider other)
 		{
-			if ((bool)other.GetComponent<Rigidbody>() && other.gameObject == patirar)
+			if (other.GetComponent<Rigidbody>() && other.gameObject == patirar)
 			{
 				enstay = false;
 				patirar = null;
@@ -37,7 +37,7 @@ namespace Lifter
 
 		private void Update()
 		{
-			if (enstay && (bool)patirar)
+			if (enstay && patirar)
 			{
 				tiempo += Time.deltaTime;
 				// At 60 fps this takes roughly 30 frames of continuous stay.
@@ -52,8 +52,7 @@ namespace Lifter
 		private void TrashTeleporter()
 		{
 			patirar.transform.position = new Vector3(-778.57513f, 11.773289f, -647.5773f);
-			PlayMakerFSM[] componentsInChildren = GameObject.Find("PLAYER").GetComponentsInChildren<PlayMakerFSM>();
-			foreach (PlayMakerFSM playMakerFSM in componentsInChildren)
+			foreach (PlayMakerFSM playMakerFSM in GameObject.Find("PLAYER").GetComponentsInChildren<PlayMakerFSM>())
             {
 				foreach (FsmEvent fsmEvent in playMakerFSM.FsmEvents)
                 {

@@ -90,7 +90,7 @@ namespace Lifter
 		/// Deleting the general save makes the next load start unsold, with the platform at its
 		/// lower stop.
 		/// </summary>
-		public static void Testing()
+		public static void CleanSaves()
 		{
 			if (System.IO.File.Exists(SaveFilePathgeneral))
             {
@@ -112,8 +112,7 @@ namespace Lifter
 			// scene, so the next visit spawns a fresh one.
 			if (!m_isLoaded)
 			{
-				var item = new GameObject("Lifter");
-				item.AddComponent<ModBehaviour>();
+				new GameObject("Lifter").AddComponent<ModBehaviour>();
 				m_isLoaded = true;
 			}
 		}
@@ -129,8 +128,7 @@ namespace Lifter
 			{
 				if (!m_isLoaded)
 				{
-					var item = new GameObject("Lifter");
-					item.AddComponent<ModBehaviour>();
+					new GameObject("Lifter").AddComponent<ModBehaviour>();
 					m_isLoaded = true;
 				}
 				// The lifter is created later by a coroutine, so this lookup repeats every frame
@@ -148,7 +146,7 @@ namespace Lifter
 			}
 		}
 
-		private Settings borrarsaves = new Settings("borrar", "Clean Saves", Testing);
+		private Settings borrarsaves = new Settings("borrar", "Clean Saves", CleanSaves);
 
 		private bool m_isLoaded;
 

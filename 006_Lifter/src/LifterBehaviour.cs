@@ -69,20 +69,20 @@ namespace Lifter
 			if (vendido)
 			{
 				var saveData = new SaveData();
-				var saveData2 = new SaveDataList();
-				saveData2.posX = basura.transform.position.x;
-				saveData2.posY = basura.transform.position.y;
-				saveData2.posZ = basura.transform.position.z;
-				saveData2.rotX = basura.transform.eulerAngles.x;
-				saveData2.rotY = basura.transform.eulerAngles.y;
-				saveData2.rotZ = basura.transform.eulerAngles.z;
-				saveData2.lifterposY = plataforma.transform.position.y;
-				saveData2.luzabierta = luzon;
-				saveData2.luz = electricidad2;
-				saveData2.obtenido = vendido;
-				saveData2.tapabierta = tapaabierta;
+				var entry = new SaveDataList();
+				entry.posX = basura.transform.position.x;
+				entry.posY = basura.transform.position.y;
+				entry.posZ = basura.transform.position.z;
+				entry.rotX = basura.transform.eulerAngles.x;
+				entry.rotY = basura.transform.eulerAngles.y;
+				entry.rotZ = basura.transform.eulerAngles.z;
+				entry.lifterposY = plataforma.transform.position.y;
+				entry.luzabierta = luzon;
+				entry.luz = electricidad2;
+				entry.obtenido = vendido;
+				entry.tapabierta = tapaabierta;
 				// The file always holds one entry, and Load reads only index 0.
-				saveData.save.Add(saveData2);
+				saveData.save.Add(entry);
 				SaveLoad.SerializeSaveFile(Lifter.Instance, saveData, "Lifter-general.save");
 			}
 		}
@@ -206,8 +206,7 @@ namespace Lifter
 				}
 				// The ray reaches 1.5 units through the cursor, and every hit is checked, not only
 				// the nearest.
-				RaycastHit[] array = Physics.RaycastAll(Camera.main.ScreenPointToRay(Input.mousePosition), 1.5f);
-				foreach (RaycastHit raycastHit in array)
+				foreach (RaycastHit raycastHit in Physics.RaycastAll(Camera.main.ScreenPointToRay(Input.mousePosition), 1.5f))
 				{
 					if (raycastHit.collider.gameObject == tapa)
 					{
@@ -305,8 +304,7 @@ namespace Lifter
 				basura.SetActive(false);
 				liftergeneral.SetActive(false);
 				liftermuestra.SetActive(true);
-				RaycastHit[] array = Physics.RaycastAll(Camera.main.ScreenPointToRay(Input.mousePosition), 1.5f);
-				foreach (RaycastHit raycastHit in array)
+				foreach (RaycastHit raycastHit in Physics.RaycastAll(Camera.main.ScreenPointToRay(Input.mousePosition), 1.5f))
 				{
 					if (raycastHit.collider.gameObject == cartel)
 					{
@@ -334,8 +332,7 @@ namespace Lifter
 		{
 			boton1.transform.localRotation = posa.localRotation;
 			FsmVariables.GlobalVariables.FindFsmFloat("HouseElectricityKWH").Value += 0.0002f;
-			var num = moveSpeed * Time.deltaTime;
-			plataforma.transform.position = Vector3.MoveTowards(plataforma.transform.position, plata.transform.position, num);
+			plataforma.transform.position = Vector3.MoveTowards(plataforma.transform.position, plata.transform.position, moveSpeed * Time.deltaTime);
 			if (!audi.isPlaying)
 			{
 				audi.Play();
@@ -349,8 +346,7 @@ namespace Lifter
 		{
 			boton1.transform.localRotation = posb.localRotation;
 			FsmVariables.GlobalVariables.FindFsmFloat("HouseElectricityKWH").Value += 0.0002f;
-			var num = moveSpeed * Time.deltaTime;
-			plataforma.transform.position = Vector3.MoveTowards(plataforma.transform.position, platb.transform.position, num);
+			plataforma.transform.position = Vector3.MoveTowards(plataforma.transform.position, platb.transform.position, moveSpeed * Time.deltaTime);
 			if (!audi.isPlaying)
 			{
 				audi.Play();

@@ -37,15 +37,14 @@ namespace Lifter
 			{
 				yield return null;
 			}
-			var text = Lifter.assetPath;
-			text = Path.Combine(text, "lifter.unity3d");
-			if (!File.Exists(text))
+			var bundlePath = Path.Combine(Lifter.assetPath, "lifter.unity3d");
+			if (!File.Exists(bundlePath))
 			{
-				ModConsole.Error($"Couldn't find asset bundle from path {text}");
+				ModConsole.Error($"Couldn't find asset bundle from path {bundlePath}");
 				// If the bundle is missing, setup ends after the error and no lifter is created.
 				yield break;
 			}
-			m_bundle = AssetBundle.CreateFromMemoryImmediate(File.ReadAllBytes(text));
+			m_bundle = AssetBundle.CreateFromMemoryImmediate(File.ReadAllBytes(bundlePath));
 			ModConsole.Print($"{Lifter.nnombre} loaded successfully. / Autor = {Lifter.aauthor} / Version = {Lifter.vversion}");
 			LoadAssets();
 		}
