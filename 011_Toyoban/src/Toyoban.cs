@@ -100,15 +100,15 @@ namespace Toyoban
 
             if ((bool)racing_interior_load.GetValue())
             {
-                GameObject ps1507 = GameObject.Find("HAYOSIKO(1500kg, 250)/LOD/generalPivot");
+                GameObject general_pivot = GameObject.Find("HAYOSIKO(1500kg, 250)/LOD/generalPivot");
 
-                obj_racing_interior.transform.SetParent(ps1507.transform);
+                obj_racing_interior.transform.SetParent(general_pivot.transform);
                 obj_racing_interior.transform.localPosition = Vector3.zero;
                 obj_racing_interior.transform.localRotation = Quaternion.Euler(0, 0, 0);
 
                 // Child index 6 is hidden to make room for the racing interior; this depends on
                 // the child order under generalPivot staying the same.
-                ps1507.transform.GetChild(6).gameObject.SetActive(false);
+                general_pivot.transform.GetChild(6).gameObject.SetActive(false);
             }
 
             // Runs before the aftermarket wheels are attached, although those wheels follow the
@@ -164,16 +164,16 @@ namespace Toyoban
 
             if ((bool)sport_wheel_load.GetValue())
             {
-                GameObject ps1507 = GameObject.Find("HAYOSIKO(1500kg, 250)/LOD/Dashboard/Steering/VanSteeringPivot");
+                GameObject steering_pivot = GameObject.Find("HAYOSIKO(1500kg, 250)/LOD/Dashboard/Steering/VanSteeringPivot");
 
-                obj_steering.transform.SetParent(ps1507.transform);
+                obj_steering.transform.SetParent(steering_pivot.transform);
                 // The negative z offset moves the wheel along the pivot's local axis, and the 180
                 // roll turns it right side up for this pivot.
                 obj_steering.transform.localPosition = new Vector3(0, 0, -0.1838998f);
                 obj_steering.transform.localRotation = Quaternion.Euler(0, 0, 180);
 
                 // Child 0 of the pivot is hidden so the replacement wheel is the only one visible.
-                ps1507.transform.GetChild(0).gameObject.SetActive(false);
+                steering_pivot.transform.GetChild(0).gameObject.SetActive(false);
             }
 
             if ((bool)front_lip_load.GetValue())
